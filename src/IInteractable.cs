@@ -1,0 +1,6 @@
+public interface IInteractable
+{
+    string GetInteractionText();
+    bool CanInteract();
+    void Interact();
+}

@@ -86,7 +86,7 @@ public struct Vector3
     public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
     public static Vector3 operator *(float f, Vector3 v) => v * f;
     public static Vector3 operator /(Vector3 v, float f) => v * (1 / f);
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", x, y, z);
+    public override string ToString() => FormattableString.Invariant($"({x:0.00}, {y:0.00}, {z:0.00})");
 }
 
 public struct Quaternion

@@ -190,6 +190,7 @@ public class PlayerMovement : MonoBehaviour
         maskOn = false;
         maskUIOverlay.SetActive(false);
         renderToggler.ToggleGreyScale(maskOn);
+        UIHandler.instance.EnableDoorImages(!maskOn);
         userMask = null;
     }
     void ToggleMask()

@@ -122,6 +122,8 @@ public class GameTests
         Assert.Null(dropped.transform.parent);
         Assert.True(dropped.GetComponent<Rigidbody>().velocity.y > 0);
         Assert.Same(Program.masks[1].maskSprite, UI.maskIndicatorImage.sprite);
+        Player.DropCurrentMask();
+        Assert.True(UI.doorImages[1].activeSelf);
     }
 
     [Fact]

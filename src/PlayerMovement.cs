@@ -138,7 +138,7 @@ public class PlayerMovement : MonoBehaviour
 
         // Only the hit collider's own transform is checked for an Outline. An interactable without
         // one still gets the prompt but no highlight.
-        if (t.TryGetComponent<Outline>(out Outline outline))
+        if (t.TryGetComponent(out Outline outline))
         {
             Debug.Log("Outlining object: " + t.gameObject.name);
             outline.enabled = true;

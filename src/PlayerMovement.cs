@@ -224,8 +224,8 @@ public class PlayerMovement : MonoBehaviour
         // Diagonal input (1,1) has length 1.414 and is cut to 1, so diagonal walking is no faster.
         move = Vector3.ClampMagnitude(move, 1f);
         move = transform.TransformDirection(move);
-        Vector3 horVel = move * moveSpeed + playerVelocity.y * Vector3.up;
-        controller.Move(horVel * Time.deltaTime);
+        Vector3 velocity = move * moveSpeed + playerVelocity.y * Vector3.up;
+        controller.Move(velocity * Time.deltaTime);
 
         // Gravity is added after Move, so it takes effect next frame. At 50 fps that is -9.81 *
         // 0.02 = -0.196 per frame.
